@@ -1,0 +1,9 @@
+using System.Web.UI.WebControls;
+
+namespace FTWebControl
+{
+    // The site's label control.
+    public class FTWebLabel : Label
+    {
+    }
+}
