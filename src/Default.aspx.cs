@@ -40,7 +40,8 @@ public class DefaultPage : Page
         grid.gvRowEvent += delegate { };
         grid.gvExportEvent += delegate
         {
-            grid.ExportReportGrid(RenderGrid(true), dtOrders, "Orders");
+            grid.ExcelClick = true;
+            grid.ExportReportGrid(RenderGrid(), dtOrders, "Orders");
             // Mono at times leaves the abort of the export's Response.End() pending, and the page would render
             // after the download: end it again.
             if ((Thread.CurrentThread.ThreadState & ThreadState.AbortRequested) != 0)
@@ -49,7 +50,7 @@ public class DefaultPage : Page
                 Response.End();
             }
         };
-        grid.gvEmailEvent += delegate { grid.EmailReportGrid(RenderGrid(false), dtOrders); };
+        grid.gvEmailEvent += delegate { grid.EmailReportGrid(RenderGrid(), dtOrders); };
         BindGrid();
     }
 
@@ -85,11 +86,10 @@ public class DefaultPage : Page
     }
 
     // The whole report, every row, as the grid's HTML.
-    StringWriter RenderGrid(bool bExcel)
+    StringWriter RenderGrid()
     {
         grid.ReportGrid.AllowPaging = false;
         BindGrid();
-        grid.ExcelClick = bExcel;
         StringWriter swGrid = new StringWriter();
         grid.ReportGrid.RenderControl(new HtmlTextWriter(swGrid));
         return swGrid;
