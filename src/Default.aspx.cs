@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
-using System.Threading;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using FTWebControl;
@@ -42,13 +41,6 @@ public class DefaultPage : Page
         {
             grid.ExcelClick = true;
             grid.ExportReportGrid(RenderGrid(), dtOrders, "Orders");
-            // Mono at times leaves the abort of the export's Response.End() pending, and the page would render
-            // after the download: end it again.
-            if ((Thread.CurrentThread.ThreadState & ThreadState.AbortRequested) != 0)
-            {
-                Thread.ResetAbort();
-                Response.End();
-            }
         };
         grid.gvEmailEvent += delegate { grid.EmailReportGrid(RenderGrid(), dtOrders); };
         BindGrid();

@@ -500,6 +500,12 @@ public class FTReportGridUC : BaseUC
         {
             bExcelClick = false;
         }
+        // Mono at times leaves the abort of Response.End() pending, and the page would render after the export.
+        if ((System.Threading.Thread.CurrentThread.ThreadState & System.Threading.ThreadState.AbortRequested) != 0)
+        {
+            System.Threading.Thread.ResetAbort();
+            Response.End();
+        }
     }
     #region CSV Export
     public static void ExporToCSV(DataTable dt, StreamWriter file, bool WriteHeader)
