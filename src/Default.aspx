@@ -1,4 +1,5 @@
 <%@ Page Language="C#" Inherits="DefaultPage" %>
+<%@ Register TagPrefix="ft" TagName="ReportGrid" Src="~/ftreportgriductab.ascx" %>
 <!DOCTYPE html>
 <html>
 <head><title>Orders report</title></head>
@@ -6,7 +7,7 @@
     <form id="form1" runat="server">
         <h1>Orders report</h1>
         <asp:Label ID="lblCommand" runat="server" />
-        <asp:PlaceHolder ID="phGrid" runat="server" />
+        <ft:ReportGrid ID="grid" runat="server" />
     </form>
 </body>
 </html>

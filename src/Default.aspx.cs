@@ -10,8 +10,7 @@ using FTWebControl;
 public class DefaultPage : Page
 {
     protected Label lblCommand;
-    protected PlaceHolder phGrid;
-    FTReportGridUC grid;
+    protected FTReportGridUC grid;
     DataTable dtOrders;
 
     protected void Page_Load(object sender, EventArgs e)
@@ -25,10 +24,6 @@ public class DefaultPage : Page
             dtOrders.Rows.Add(1000 + i, i == 3 ? "Smith, \"Junior\" Ltd" : "Customer " + i,
                 new DateTime(2026, 11, i).ToString("yyyy-MM-dd"), i * 12.5m);
 
-        // Loaded here rather than placed in the markup, so that the typed email address reaches the email event.
-        grid = (FTReportGridUC)LoadControl("~/ftreportgriductab.ascx");
-        grid.ID = "grid";
-        phGrid.Controls.Add(grid);
         grid.GridPaging = true;
         grid.CSVReport = true;
         grid.EmailReport = true;
@@ -36,7 +31,6 @@ public class DefaultPage : Page
         grid.EmailSubject = "Orders report";
         grid.gvPageEvent += delegate(object s, GridViewPageEventArgs ev) { grid.ReportGridPageChange(dtOrders, ev.NewPageIndex); };
         grid.gvRowCommandEvent += delegate(object s, GridViewCommandEventArgs ev) { lblCommand.Text = "Command: " + ev.CommandName; };
-        grid.gvRowEvent += delegate { };
         grid.gvExportEvent += delegate
         {
             grid.ExcelClick = true;

@@ -242,7 +242,8 @@ public class FTReportGridUC : BaseUC
         imgEmail.ImageUrl = IMAGESFolder + "email.gif";
 
         lblMessage.Text = "";
-        txtEmail.Text = "";
+        if (!IsPostBack)
+            txtEmail.Text = "";
     }
     #endregion
 
@@ -377,7 +378,6 @@ public class FTReportGridUC : BaseUC
         {
              
        if (gvRowEvent !=null)
-       {
            gvRowEvent(sender, e);
 
             if (e.Row.RowType != DataControlRowType.EmptyDataRow &&
@@ -389,7 +389,7 @@ public class FTReportGridUC : BaseUC
                 {
                     for (int i = 0; i < e.Row.Cells.Count; i++)
                     {
-                        if (strArrColumnSize != null)
+                        if (strArrColumnSize != null && i < strArrColumnSize.Length)
                         {
                             if (strArrColumnSize[i] != "" && strArrColumnSize[i] != "0")
                             {
@@ -424,7 +424,6 @@ public class FTReportGridUC : BaseUC
                 catch { }
 
             }//End of If
-           }
         }
         catch(Exception ex)
         {
@@ -539,7 +538,7 @@ public class FTReportGridUC : BaseUC
         // Simple object, not null
         // Needs a ToString(), can't return asis
         if (o == null || o == DBNull.Value) return "";
-        if (o.ToString().IndexOf(",") == -1) return o.ToString();
+        if (o.ToString().IndexOfAny(new char[] { ',', '"', '\r', '\n' }) == -1) return o.ToString();
 
         // Return MS escape string
         return "\"" + o.ToString().Replace("\"", "\"\"") + "\"";
@@ -568,7 +567,7 @@ public class FTReportGridUC : BaseUC
                                                   ConfigManager.SMTP_DELIVERY_IIS_STATUS
 
                 );
-            myEMail.MailSend("admin@reports.example",
+            myEMail.MailSend(strFromAddress ?? "admin@reports.example",
              txtEmail.Text.Trim(), strSubject, sbDwnldData, "");
 
             lblMessage.Text = "Email sent successfully";
@@ -579,6 +578,9 @@ public class FTReportGridUC : BaseUC
         {
             ErrorLog.WriteLog("FTReportGridUC.ascx", "EmailReportGrid",
                            GenericConfigManager.EXCEPTION_STACKTRACE_STATUS, ex);
+            lblMessage.Text = "Email could not be sent";
+            gvFTGrid.AllowPaging = GridPaging;
+            BindReportGrid(dtReportGrid);
         }
     }
     #endregion

@@ -17,7 +17,7 @@ public class CsvExportTests
         MemoryStream ms = new MemoryStream();
         using (StreamWriter sw = new StreamWriter(ms))
             FTReportGridUC.ExporToCSV(dt, sw, true);
-        string strExpected = "Customer,Qty\n\"Smith, \"\"Junior\"\" Ltd\",3\nSay \"hi\",\n";
+        string strExpected = "Customer,Qty\n\"Smith, \"\"Junior\"\" Ltd\",3\n\"Say \"\"hi\"\"\",\n";
         Assert.Equal(strExpected.Replace("\n", Environment.NewLine), Encoding.UTF8.GetString(ms.ToArray()));
     }
 }
