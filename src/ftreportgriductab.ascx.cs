@@ -175,11 +175,11 @@ public class FTReportGridUC : BaseUC
     }
     public int BorderWidth
     {
-        set { gvFTGrid.BorderWidth = Unit.Pixel(Convert.ToInt32(value)); }
+        set { gvFTGrid.BorderWidth = Unit.Pixel(value); }
     }
     public string BorderColor
     {
-        set { gvFTGrid.BorderColor = Color.FromName(Convert.ToString(value)); }
+        set { gvFTGrid.BorderColor = Color.FromName(value); }
     } 
     public PagerButtons PagerSettingsMode
     {
@@ -187,15 +187,15 @@ public class FTReportGridUC : BaseUC
     }
     public int PagerButtonCount
     {
-        set { gvFTGrid.PagerSettings.PageButtonCount = Convert.ToInt32(value); }
+        set { gvFTGrid.PagerSettings.PageButtonCount = value; }
     }
     public int CellPadding
     {
-        set { gvFTGrid.CellPadding = Convert.ToInt32(value); }
+        set { gvFTGrid.CellPadding = value; }
     }
     public int CellSpacing
     {
-        set { gvFTGrid.CellSpacing = Convert.ToInt32(value); }
+        set { gvFTGrid.CellSpacing = value; }
     }
     public bool ViewControls
     {
@@ -258,7 +258,7 @@ public class FTReportGridUC : BaseUC
         try
         {
             if (bCustomPaging)
-                gvFTGrid.PageSize = Convert.ToInt32(ddlPageSize.SelectedValue.ToString());
+                gvFTGrid.PageSize = Convert.ToInt32(ddlPageSize.SelectedValue);
             if (!bPageChange)
                 gvFTGrid.PageIndex = 0;
 
@@ -277,7 +277,7 @@ public class FTReportGridUC : BaseUC
         try
         {
             if (bCustomPaging)
-                gvFTGrid.PageSize = Convert.ToInt32(ddlPageSize.SelectedValue.ToString());
+                gvFTGrid.PageSize = Convert.ToInt32(ddlPageSize.SelectedValue);
             if (!bPageChange)
                 gvFTGrid.PageIndex = 0;
 
@@ -297,7 +297,7 @@ public class FTReportGridUC : BaseUC
         try
         {
             if (bCustomPaging)
-                gvFTGrid.PageSize = Convert.ToInt32(ddlPageSize.SelectedValue.ToString());
+                gvFTGrid.PageSize = Convert.ToInt32(ddlPageSize.SelectedValue);
             if (!bPageChange)
                 gvFTGrid.PageIndex = 0;
 
@@ -344,7 +344,7 @@ public class FTReportGridUC : BaseUC
     {
         try{
             if(Convert.ToBoolean(gvFTGrid.Attributes["CustomPaging"])) 
-                gvFTGrid.PageSize = Convert.ToInt32(ddlPageSize.SelectedValue.ToString());  
+                gvFTGrid.PageSize = Convert.ToInt32(ddlPageSize.SelectedValue);  
             
         gvFTGrid.DataBind();
         }
