@@ -308,25 +308,24 @@ public class FTReportGridUC : BaseUC
 
             for (i = 0; i < lstColAttr.Count; i++)
             {
-                TemplateField FldUniqueID = null;
-                FldUniqueID = new TemplateField();
-                FldUniqueID.HeaderTemplate = new DynamicGridViewURLTemplate(lstColAttr[i],
+                TemplateField fldColumn = new TemplateField();
+                fldColumn.HeaderTemplate = new DynamicGridViewURLTemplate(lstColAttr[i],
                                      DataControlRowType.Header, frmMobile, dtReportGrid,frmTablet);
-                FldUniqueID.HeaderStyle.CssClass = lstColAttr[i].strCssClass;
-                FldUniqueID.ItemTemplate = new DynamicGridViewURLTemplate(lstColAttr[i],
+                fldColumn.HeaderStyle.CssClass = lstColAttr[i].strCssClass;
+                fldColumn.ItemTemplate = new DynamicGridViewURLTemplate(lstColAttr[i],
                                     DataControlRowType.DataRow, frmMobile, dtReportGrid, frmTablet);
-                FldUniqueID.ItemStyle.CssClass = lstColAttr[i].strItemCss;
-                FldUniqueID.ItemStyle.HorizontalAlign = lstColAttr[i].HorizontalAlign;
+                fldColumn.ItemStyle.CssClass = lstColAttr[i].strItemCss;
+                fldColumn.ItemStyle.HorizontalAlign = lstColAttr[i].HorizontalAlign;
                 if (frmMobile || frmTablet)
                 {
-                    FldUniqueID.HeaderStyle.Width = Unit.Percentage(lstColAttr[i].iColWidth);
-                    FldUniqueID.ItemStyle.Width = Unit.Percentage(lstColAttr[i].iColWidth);
+                    fldColumn.HeaderStyle.Width = Unit.Percentage(lstColAttr[i].iColWidth);
+                    fldColumn.ItemStyle.Width = Unit.Percentage(lstColAttr[i].iColWidth);
                 }
                 else
                 {
-                    FldUniqueID.HeaderStyle.Width = Unit.Pixel(lstColAttr[i].iColWidth);
+                    fldColumn.HeaderStyle.Width = Unit.Pixel(lstColAttr[i].iColWidth);
                 }
-                this.gvFTGrid.Columns.Add(FldUniqueID);
+                this.gvFTGrid.Columns.Add(fldColumn);
             }
             gvFTGrid.AutoGenerateColumns = false;
             gvFTGrid.ShowHeader = true;
