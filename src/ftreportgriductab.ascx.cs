@@ -41,14 +41,6 @@ public class FTReportGridUC : BaseUC
     #endregion
 
     #region Properties
-    protected new System.Web.Profile.DefaultProfile Profile
-    {
-        get { return (System.Web.Profile.DefaultProfile)this.Context.Profile; }
-    }
-    protected new ASP.global_asax ApplicationInstance
-    {
-        get { return (ASP.global_asax)this.Context.ApplicationInstance; }
-    }
     public bool CSVReport
     {
         set { imgExcel.Visible = value; }
